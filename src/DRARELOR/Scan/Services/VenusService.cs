@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using DRARELOR.Scan.ClientData.SplitFlow.Commons;
+using DRARELOR.Scan.ClientData.SplitFlow.Models;
+using DRARELOR.Scan.Model;
+using DRARELOR.Scan.Utilities;
+using SplitFlowApp.Commons;
+using SplitFlowApp.Commons.Ext;
+using SplitFlowApp.Models.Api;
+
+namespace DRARELOR.Scan.Services
+{
+    /// <summary>
+    /// 微服务VENUS
+    /// </summary>
+    public static class VenusService
+    {
+        private readonly static string PrivateKey = "<RSAKeyValue><Modulus>RSA_MODULUS_PLACEHOLDER</Modulus><Exponent>RSA_EXPONENT_PLACEHOLDER</Exponent></RSAKeyValue>";
+
+        static string _baseURL;
+        static HttpClientHelp _httpClinet = null;
+
+        static VenusService()
+        {
+            _baseURL = "https://venus-service.example/";
+            _httpClinet = new HttpClientHelp();
+            var cfg = SplitFlowCfgModel.Current;
+            if (cfg != null && !string.IsNullOrEmpty(cfg.DomainGetSchema))
+                _baseURL = cfg.DomainGetSchema;
+            _httpClinet.HttpClient.BaseAddress = new Uri(_baseURL);
+            _httpClinet.HttpClient.Timeout = TimeSpan.FromMilliseconds(APPRunInfo.HttpTimeout);
+        }
+
+        /// <summary>
+        /// 读取分拣方案
+        /// </summary>
+        /// <param name="siteCode"></param>
+        /// <returns></returns>
+        public static ApiResponseModel<List<MouthResult>> GetSortingSchema(string siteCode)
+        {
+            string action = $"/venus/getSortLineByCode?siteCode={siteCode}";
+            XLogHelper.LogDebug($"{_httpClinet?.HttpClient?.BaseAddress} {action}");
+            string resJson = "";//响应结果Res
+            var res = new ApiResponseModel<List<MouthResult>>();
+            try
+            {
+
+                resJson = GetForCostAsync(action);
+                XLogHelper.LogDebug(resJson);
+            }
+            catch (Exception ex)
+            {
+                res.Status = false;
+                res.ApiErrEnum = ApiErrEnum.ClientRequest;
+                res.Msg = $"获取分拣方案失败，" + ex.GetInnerException()?.Message;
+
+                return res;
+            }
+            try
+            {
+                if (resJson.IsNullOrEmpty())
+                {
+                    throw new Exception($"获取分拣方案接口未响应数据！");
+                }
+
+                var resultModel = resJson.DeserializeObject<ResultSortingMouthResponse>();
+                if (resultModel == null || !resultModel.status.EqualIgnoreCase(new string[] { "true" }))//兼容大小写
+                {
+                    throw new Exception($"获取分拣方案接口响应失败 {resultModel?.message}");
+                }
+
+                res.Status = true;
+                res.Data = resultModel.result ?? new List<MouthResult>();
+                return res;
+            }
+            catch (Exception ex)
+            {
+                XLogHelper.LogInfo($"获取分拣线：{siteCode} 出错：{ex.Message}");
+                XLogHelper.LogError(ex);
+                res.Status = false;
+                res.ApiErrEnum = ApiErrEnum.Interface;
+                res.Msg = ex.GetInnerException()?.Message;
+            }
+            return res;
+        }
+
+
+        private static string GetForCostAsync(string urlRes)
+        {
+            string sign = GetSign();
+            var client = _httpClinet.HttpClient;
+            var httpClient = client.DefaultRequestHeaders;
+            httpClient.Clear();
+            httpClient.Add("sign", sign);
+            var response = Task.Run(async () => await
+            HttpClientExt.GetForCostAsync(client, urlRes)).Result;
+            response.EnsureSuccessStatusCode();
+            var resJson = Task.Run(async () => await
+                response.Content.ReadAsStringAsync()).Result;
+            return resJson;
+        }
+        private static string PostForCostAsync(string urlRes, string content, string mediaType = "application/json")
+        {
+            var client = _httpClinet.HttpClient;
+            var httpClient = client.DefaultRequestHeaders;
+            httpClient.Clear();
+            string sign = GetSign();
+            var c = new StringContent(content);
+            c.Headers.ContentType.MediaType = mediaType;
+            c.Headers.Add("sign", sign);
+            var response = Task.Run(async () => await
+            HttpClientExt.PostForCostAsync(client, urlRes, c)).Result;
+            response.EnsureSuccessStatusCode();
+            var resJson = Task.Run(async () => await
+                response.Content.ReadAsStringAsync()).Result;
+            return resJson;
+        }
+
+        /// <summary>
+        /// 生成请求签名串
+        /// </summary>
+        /// <returns></returns>
+        private static string GetSign()
+        {
+            string privateKey = PrivateKey;
+
+            var p = new RSACryptoServiceProvider();
+            p.FromXmlString(privateKey);
+            var content = $"{System.DateTime.Now.Millisecond}";
+            var signature = p.Encrypt(content.GetBytes(), false);
+            var signStr = Convert.ToBase64String(signature);
+            return signStr;
+        }
+
+
+    }
+}
