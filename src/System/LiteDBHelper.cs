@@ -24,6 +24,20 @@ namespace System
         /// </summary>
         public ILiteCollection<T> Doc { get; private set; }
         public LiteRepository Rep { get; private set; }
+
+        /// <summary>
+        /// 打开数据库文件中的指定集合
+        /// </summary>
+        /// <param name="dbFile"></param>
+        /// <param name="docName"></param>
+        public LiteDBHelper(FileInfo dbFile, string docName)
+        {
+            DocName = docName;
+            DB = new LiteDatabase(dbFile.FullName);
+            Doc = DB.GetCollection<T>(docName);
+            Rep = new LiteRepository(DB);
+        }
+
         /// <summary>
         /// 使用文件初始化
         /// </summary>

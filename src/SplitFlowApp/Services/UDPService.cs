@@ -302,7 +302,7 @@ namespace SplitFlowApp.Services
                 tranData.Result = SortingLineResultEnum.ClientError;
             }
 
-            packageInfo.SortEnum = obj.code == 0 ? SortEnum.Complete : SortEnum.Fail;
+            packageInfo.SortEnum = obj.code == 0 ? SortEnum.OK : SortEnum.Fail;
             packageInfo.Remark = obj.message;
 
             DataViewService.UpdateDB(packageInfo);
@@ -548,7 +548,7 @@ namespace SplitFlowApp.Services
                 obj.message = ex.Message;
             }
 
-            packageInfo.SortEnum = obj.code == 0 ? SortEnum.Complete : SortEnum.Fail;
+            packageInfo.SortEnum = obj.code == 0 ? SortEnum.OK : SortEnum.Fail;
             packageInfo.Remark = obj.message;
 
             DataViewService.UpdateDB(packageInfo);

@@ -7,7 +7,6 @@ using DRARELOR.Scan.Utilities;
 using SplitFlowApp.Commons;
 using SplitFlowApp.Models;
 using SplitFlowApp.Models.Api;
-using SplitFlowApp.Models.UserModel;
 namespace DRARELOR.Scan.Services
 {
     /// <summary>

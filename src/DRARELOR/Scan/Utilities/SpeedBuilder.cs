@@ -12,5 +12,7 @@ namespace DRARELOR.Scan.Utilities
             // Passes the instance before any caller can set the three properties.
             SpeedBuilder.CreateBuilder(this);
         }
+
+        static partial void CreateBuilder(SpeedBuilder builder);
     }
 }

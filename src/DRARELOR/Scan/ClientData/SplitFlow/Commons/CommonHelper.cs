@@ -7,14 +7,14 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Commons
     /// <summary>
     /// 公共操作类
     /// </summary>
-    public class CommonHelper
+    public static class CommonHelper
     {
         /// <summary>
         /// 返回内部的异常信息
         /// </summary>
         /// <param name="ex"></param>
         /// <returns></returns>
-        public static Exception GetInnerException(Exception ex)
+        public static Exception GetInnerException(this Exception ex)
         {
             Exception result;
             AggregateException aggregateException = ex as AggregateException;
