@@ -12,9 +12,8 @@ namespace SplitFlowApp.Commons
 
         public static void ExportCSV<T>(string file, IList<T> data)
         {
-            // OpenOrCreate does not truncate, so a shorter export over an older, longer file
-            // leaves the old tail bytes after the new rows.
-            using (var fs = new System.IO.FileStream(file, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite))
+            // Create truncates an older file, so nothing of a longer earlier export is left.
+            using (var fs = new System.IO.FileStream(file, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite))
             using (var csv = new CsvFile(fs, true))
             {
                 // The system default ANSI code page is used here, not the UTF-8 from DefCfg.
