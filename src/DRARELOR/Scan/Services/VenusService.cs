@@ -19,7 +19,7 @@ namespace DRARELOR.Scan.Services
     /// </summary>
     public static class VenusService
     {
-        private readonly static string PrivateKey = "<RSAKeyValue><Modulus>RSA_MODULUS_PLACEHOLDER</Modulus><Exponent>RSA_EXPONENT_PLACEHOLDER</Exponent></RSAKeyValue>";
+        private readonly static string PrivateKey = "<RSAKeyValue><Modulus>4qXqsggSykH/zsd6J5hMd/DOiyDKvYCE/SM5TiqfY/OcBbitbbzWtlmElYBst/oyiKMlB6hQ4NQN4/vZOsslarHDGkuZBS1yLIHuzTlUu3TRAvQIvomnPllGQk6IhdWcabkAdaAFBHFy/Iitpj8YNQpI4CPg7P/BbsVRc3sJT4k=</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
 
         static string _baseURL;
         static HttpClientHelp _httpClinet = null;
