@@ -24,6 +24,12 @@ namespace SplitFlowApp.Tests
             p = parties;
         }
 
+        /// <summary>A new bill code of the given route prefix.</summary>
+        static string Bill(string route)
+        {
+            return route + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
         static SortDBModel Stored(string bill)
         {
             return Assert.Single(DataViewService.GetDataFromDB(DateTime.MinValue, DateTime.MinValue, bill, int.MaxValue));
@@ -62,13 +68,14 @@ namespace SplitFlowApp.Tests
                 Parties.Next(plc.Frames);
                 DRARELORScanService.ChangePipeline("S01L1");
 
-                var reply = p.Ask("transfer 752100001 U001 1.5", "feedback");
+                var bill = Bill("7521");
+                var reply = p.Ask($"transfer {bill} U001 1.5", "feedback");
 
                 Assert.Equal(0, (int)reply["code"]);
                 Assert.Equal("2", (string)reply["data"]["Layer"]);
                 Assert.Equal("5902", Parties.Next(plc.Frames));
-                Assert.Contains(p.PushSort.Results, r => (string)r["billCode"] == "752100001" && (string)r["sortPortCode"] == "2");
-                var row = Stored("752100001");
+                Assert.Contains(p.PushSort.Results, r => (string)r["billCode"] == bill && (string)r["sortPortCode"] == "2");
+                var row = Stored(bill);
                 Assert.Equal(SortEnum.OK, row.SortEnum);
                 Assert.Equal("2", row.Mouth);
             });
@@ -79,11 +86,12 @@ namespace SplitFlowApp.Tests
         {
             DRARELORScanService.ChangePipeline("S01L1");
 
-            var reply = p.Ask("transfer 990000001 U001 1.5", "feedback");
+            var bill = Bill("99");
+            var reply = p.Ask($"transfer {bill} U001 1.5", "feedback");
 
             Assert.Equal(1, (int)reply["code"]);
             Assert.Equal("异常格口，格口名：异常口", (string)reply["message"]);
-            Assert.Equal(SortEnum.Fail, Stored("990000001").SortEnum);
+            Assert.Equal(SortEnum.Fail, Stored(bill).SortEnum);
         }
 
         [Fact]
