@@ -82,6 +82,23 @@ namespace SplitFlowApp.Tests
         }
 
         [Fact]
+        public void GivenLayerGoesStraightToThePlcAndComesBack()
+        {
+            p.WithPlc(plc =>
+            {
+                Parties.Next(plc.Frames);
+
+                var bill = Bill("76");
+                var reply = p.Ask($"transfer {bill} U001 1.0 3", "feedback");
+
+                Assert.Equal(0, (int)reply["code"]);
+                Assert.Equal("3", (string)reply["data"]["Layer"]);
+                Assert.Equal("5903", Parties.Next(plc.Frames));
+                Assert.Equal("3", Stored(bill).Mouth);
+            });
+        }
+
+        [Fact]
         public void ExceptionChuteOfThePlanIsRefused()
         {
             DRARELORScanService.ChangePipeline("S01L1");

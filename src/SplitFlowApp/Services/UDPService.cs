@@ -587,6 +587,7 @@ namespace SplitFlowApp.Services
                 if (!string.IsNullOrEmpty(Layer))
                 {
                     //由一分四指定格口，说格口
+                    result.MouthNum = Layer;
                     SayLayerService.RunLayer(protocol, Layer);
                     return result;
                 }
