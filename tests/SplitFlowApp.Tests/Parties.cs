@@ -171,13 +171,12 @@ namespace SplitFlowApp.Tests
     public class Recorder : IExecService
     {
         public readonly BlockingCollection<AuthResult> Auths = new BlockingCollection<AuthResult>();
-        public readonly BlockingCollection<string> Statuses = new BlockingCollection<string>();
         public readonly BlockingCollection<SplitFlowBaseStringModel> Cfgs = new BlockingCollection<SplitFlowBaseStringModel>();
         public readonly BlockingCollection<Tuple<bool, string>> SetCfgs = new BlockingCollection<Tuple<bool, string>>();
 
         public void GetCfg(SplitFlowBaseStringModel resp) => Cfgs.Add(resp);
         public void SetCfg(bool ok, string msg) => SetCfgs.Add(Tuple.Create(ok, msg));
-        public void SetStatus(string statusMsg) => Statuses.Add(statusMsg);
+        public void SetStatus(string statusMsg) { }
         public void Authed(AuthResult authResult) => Auths.Add(authResult);
         public void ProcessResult() { }
         public void UDPRecBill(SplitFlowParamModel m) { }
