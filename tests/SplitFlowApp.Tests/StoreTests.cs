@@ -43,6 +43,8 @@ namespace SplitFlowApp.Tests
             var first = Record("H-" + Guid.NewGuid().ToString("N"), day);
             var nextDay = Record("H-" + Guid.NewGuid().ToString("N"), day.AddDays(1));
             DataViewService.AddDB(first, nextDay);
+            // The same record again is refused; the history stays.
+            DataViewService.AddDB(first);
 
             first.SortEnum = SortEnum.OK;
             first.Mouth = "3";
@@ -91,6 +93,13 @@ namespace SplitFlowApp.Tests
             DBMaintainService.Maintain();
 
             Assert.Empty(DataViewService.GetDataFromDB(DateTime.MinValue, DateTime.MinValue, old.BillCode, int.MaxValue));
+            Assert.Single(DataViewService.GetDataFromDB(DateTime.MinValue, DateTime.MinValue, recent.BillCode, int.MaxValue));
+
+            // A file that another holder keeps locked is not an empty one.
+            using (new FileStream(DataViewService.DBFile.FullName, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                DBMaintainService.Maintain();
+            }
             Assert.Single(DataViewService.GetDataFromDB(DateTime.MinValue, DateTime.MinValue, recent.BillCode, int.MaxValue));
 
             File.Delete(DataViewService.DBFile.FullName);

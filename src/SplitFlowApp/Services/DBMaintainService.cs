@@ -66,7 +66,9 @@ namespace SplitFlowApp.Services
                     return litedb.Doc.Count();
                 }
             }
-            catch (Exception ex)
+            // A file that can't be opened (locked, no access) passes its error to Maintain, which
+            // keeps the file; one whose content can't be read still counts as empty.
+            catch (Exception ex) when (!(ex is IOException || ex is UnauthorizedAccessException))
             {
                 XLogHelper.LogError(ex);
             }

@@ -136,9 +136,6 @@ namespace SplitFlowApp.Services
             catch (Exception ex)
             {
                 XLogHelper.LogError(ex);
-                // Any insert failure deletes the database file, so all stored history is lost and
-                // the next open starts a fresh file.
-                DeleteDBFile();
             }
         }
 
