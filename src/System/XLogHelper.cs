@@ -46,8 +46,8 @@ namespace System
         static readonly ConcurrentQueue<string> queue = new ConcurrentQueue<string>();
 
         /// <summary>
-        /// Manual-reset signal that wakes the background writer; stays set until the writer has
-        /// drained the queue.
+        /// Manual-reset signal that wakes the background writer; the writer resets it on waking,
+        /// before it drains the queue.
         /// </summary>
         static readonly ManualResetEvent manualEvent = new ManualResetEvent(false);
         /// <summary>
@@ -194,13 +194,20 @@ namespace System
         {
             while (true)
             {
-                // Blocks until WriteLine signals; each wake writes everything queued so far, then
-                // re-arms the wait.
+                // Blocks until WriteLine signals; each wake re-arms the wait before it writes
+                // everything queued so far, so a message queued during the write wakes it again.
                 manualEvent.WaitOne();
 
-                WriteTypeFileLog();
-
                 manualEvent.Reset();
+
+                // A file that can't be opened leaves the messages queued for the next wake.
+                try
+                {
+                    WriteTypeFileLog();
+                }
+                catch
+                {
+                }
 
                 Thread.Sleep(1);
             }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using DRARELOR.Scan.ClientData.Implement.UPSProvider;
 using DRARELOR.Scan.ClientData.SplitFlow.Models;
 using DRARELOR.Scan.ClientData.SplitFlow.Services;
@@ -109,6 +110,45 @@ namespace SplitFlowApp.Tests
             DBMaintainService.Maintain();
 
             Assert.False(File.Exists(DataViewService.DBFile.FullName));
+        }
+
+        [Fact]
+        public void LogLinesWaitWhileTheDayFileIsBusy()
+        {
+            var file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", DateTime.Now.ToString("yyyy-MM-dd") + ".log");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            string busy = "busy-" + Guid.NewGuid().ToString("N"), after = "after-" + Guid.NewGuid().ToString("N");
+
+            FileStream hold = null;
+            for (int i = 0; hold == null; i++)
+            {
+                try
+                {
+                    hold = new FileStream(file, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException) when (i < 100)
+                {
+                    Thread.Sleep(50);
+                }
+            }
+            using (hold)
+            {
+                XLogHelper.LogInfo(busy);
+                Thread.Sleep(500);
+            }
+            XLogHelper.LogInfo(after);
+
+            string text = "";
+            for (int i = 0; i < 50 && !text.Contains(after); i++)
+            {
+                Thread.Sleep(100);
+                using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    text = reader.ReadToEnd();
+                }
+            }
+            Assert.Contains(busy, text);
+            Assert.Contains(after, text);
         }
 
         [Fact]
