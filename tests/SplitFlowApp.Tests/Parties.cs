@@ -138,7 +138,7 @@ namespace SplitFlowApp.Tests
             throw new TimeoutException("nothing came");
         }
 
-        static int FreeTcpPort()
+        public static int FreeTcpPort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();

@@ -1,5 +1,9 @@
 using System;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using DRARELOR.Scan.ClientData.SplitFlow.Models;
 using DRARELOR.Scan.ClientData.SplitFlow.Models.Enums;
 using DRARELOR.Scan.ClientData.SplitFlow.Services;
@@ -164,6 +168,46 @@ namespace SplitFlowApp.Tests
             });
 
             Assert.Equal("PLC连接失效请重新建立", Assert.Throws<Exception>(() => PLCScoket.SendMouthNum("5")).Message);
+
+            // A controller that answers the default parameters, then falls silent: the chute test
+            // gives up after one poll for a reconnect and drops it.
+            var cfg = new SplitFlowCfgModel { IP = "127.0.0.1", Port = Parties.FreeTcpPort() };
+            var silent = Task.Run(() =>
+            {
+                while (true)
+                {
+                    var c = new TcpClient();
+                    try
+                    {
+                        c.Connect(cfg.IP, cfg.Port);
+                    }
+                    catch (SocketException)
+                    {
+                        c.Close();
+                        Thread.Sleep(100);
+                        continue;
+                    }
+                    c.GetStream().Read(new byte[64], 0, 64);
+                    c.GetStream().Write(Encoding.ASCII.GetBytes("ok"), 0, 2);
+                    return c;
+                }
+            });
+            try
+            {
+                Assert.Equal("ok", PLCScoket.Connection(cfg));
+                var send = Task.Run(() => PLCScoket.SendMouthNum("5"));
+                Assert.True(send.Wait(10000), "the chute test waits for the controller without a limit");
+                Assert.Equal("timeout", send.Result);
+                Assert.Equal("PLC连接失效请重新建立", Assert.Throws<Exception>(() => PLCScoket.SendMouthNum("5")).Message);
+            }
+            finally
+            {
+                PLCScoket.Close();
+                if (silent.Wait(1000))
+                {
+                    silent.Result.Close();
+                }
+            }
         }
 
         [Fact]

@@ -61,9 +61,9 @@ namespace SplitFlowApp.Tests
         }
 
         [Fact]
-        public void DefaultParameterFrameReportsTextThatIsNoNumber()
+        public void DefaultParameterFrameRefusesTextThatIsNoNumber()
         {
-            Assert.StartsWith("PLC默认命令读取异常", PLCScoket.DefaultParameters(new SplitFlowCfgModel { Speed2 = "fast" }));
+            Assert.Throws<FormatException>(() => PLCScoket.DefaultParameters(new SplitFlowCfgModel { Speed2 = "fast" }));
         }
 
         [Fact]

@@ -88,6 +88,9 @@ namespace DRARELOR.Scan.Utilities
             catch (Exception ex)
             {
                 XLogHelper.LogError("PLC建立连接错误:" + ex);
+                // Both sockets are freed, so the next Connection listens again and sends the
+                // default parameters to the controller that connects.
+                Close();
                 return "PLC连接建立失败!\n" + ex.Message;
             }
 
@@ -131,15 +134,20 @@ namespace DRARELOR.Scan.Utilities
             catch (Exception e)
             {
                 XLogHelper.LogError(e);
-                // A timeout is detected by the text of the exception message. In that case the
-                // client socket is dropped and the method waits, polling every 3 s, until the
-                // controller reconnects to the same listener.
-                if (e.Message.Contains("主机没有反应"))
+                // A timeout is detected by the socket error code (Mono reports it as WouldBlock).
+                // In that case the client socket is dropped and the method waits one poll of 3 s
+                // for the controller to reconnect to the same listener; if it doesn't, the next
+                // send asks for a new connection.
+                if (e is SocketException se && (se.SocketErrorCode == SocketError.TimedOut || se.SocketErrorCode == SocketError.WouldBlock))
                 {
                     myClientSocket.Close();
                     myClientSocket.Dispose();
-                    while (!myNewSocket.Poll(3000000, SelectMode.SelectRead))
+                    myClientSocket = null;
+                    if (!myNewSocket.Poll(3000000, SelectMode.SelectRead))
+                    {
                         XLogHelper.LogInfo("等待PLC连接");
+                        return "timeout";
+                    }
                     myClientSocket = myNewSocket.Accept();
                     XLogHelper.LogInfo(string.Format("ClientSocket_R:{0}", myClientSocket.RemoteEndPoint));
                     
@@ -230,7 +238,7 @@ namespace DRARELOR.Scan.Utilities
             catch (Exception ex)
             {
                 XLogHelper.LogError("PLC默认命令:" + ex);
-                return "PLC默认命令读取异常" + ex;
+                throw;
             }
         }
         /// <summary>
@@ -246,7 +254,7 @@ namespace DRARELOR.Scan.Utilities
             }
             // Times are sent in 10 ms units and the division truncates. For example, "250" becomes
             // 25, which is "19". Values of 2560 or more give three hex digits, which lengthens the
-            // frame. Non-numeric text throws and is caught in DefaultParameters.
+            // frame. Non-numeric text throws; DefaultParameters logs it and passes it on.
             var iTime = Convert.ToInt32((string)DelayTimeString) / 10;
             string cDHex =Convert.ToInt32(iTime).ToString("X");
             // Pads to two digits so each value stays one whole byte in the hex string.
