@@ -204,12 +204,6 @@ namespace SplitFlowApp.Services
         {
             var transhipModel = JsonNetHelper.DeserializeObject<TranshipModel>(data);
 
-            if (transhipModel == null || transhipModel.data == null)
-            {
-                XLogHelper.LogWarn("tranship 方法，协议不能为空！" + data);
-                throw new Exception("协议不能为空");
-            }
-
             var tranData = new TranshipTransferResponseModel();
 
             var obj = new SplitFlowBaseModel2
@@ -224,6 +218,12 @@ namespace SplitFlowApp.Services
 
             try
             {
+                if (transhipModel == null || transhipModel.data == null)
+                {
+                    XLogHelper.LogWarn("tranship 方法，协议不能为空！" + data);
+                    throw new Exception("协议不能为空");
+                }
+
                 string BillId = transhipModel.data.BillId;
                 tranData.BillId = BillId;
 
