@@ -460,7 +460,10 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
 
         private void btnOpenPLCSetting_Click(object sender, EventArgs e)
         {
-            new FrmPLCSetting().ShowDialog();
+            using (var frm = new FrmPLCSetting())
+            {
+                frm.ShowDialog();
+            }
         }
 
         private void pLC配置ToolStripMenuItem_Click(object sender, EventArgs e)
@@ -471,7 +474,10 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
         #region 打开平台域名配置界面
         private void 域名配置ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            new FrmDomainCfg().ShowDialog();
+            using (var frm = new FrmDomainCfg())
+            {
+                frm.ShowDialog();
+            }
         }
         #endregion
 
@@ -483,7 +489,10 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
         #region 打开历史记录窗口
         private void 历史记录ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            new FrmHistory().ShowDialog();
+            using (var frm = new FrmHistory())
+            {
+                frm.ShowDialog();
+            }
         }
         #endregion
 
@@ -548,7 +557,10 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
 
                 this.SetStatus(authResult.Msg);
             }
-            catch { } //防止延时导致失败
+            catch (Exception ex) //防止延时导致失败
+            {
+                XLogHelper.LogError(ex);
+            }
         }
 
         /// <summary>
@@ -676,7 +688,7 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
             {
                 return;
             }
-            ComboboxModel selected = lbxItems.First(@do => StringHelper.EqualIgnoreCase(@do.Code, new string[] { data.Schema }));
+            ComboboxModel selected = lbxItems.FirstOrDefault(@do => StringHelper.EqualIgnoreCase(@do.Code, new string[] { data.Schema }));
             comBXSortSchema.SelectedItem = selected;
         }
 
