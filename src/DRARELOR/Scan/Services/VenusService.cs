@@ -128,12 +128,14 @@ namespace DRARELOR.Scan.Services
         {
             string privateKey = PrivateKey;
 
-            var p = new RSACryptoServiceProvider();
-            p.FromXmlString(privateKey);
-            var content = $"{System.DateTime.Now.Millisecond}";
-            var signature = p.Encrypt(content.GetBytes(), false);
-            var signStr = Convert.ToBase64String(signature);
-            return signStr;
+            using (var p = new RSACryptoServiceProvider())
+            {
+                p.FromXmlString(privateKey);
+                var content = $"{System.DateTime.Now.Millisecond}";
+                var signature = p.Encrypt(content.GetBytes(), false);
+                var signStr = Convert.ToBase64String(signature);
+                return signStr;
+            }
         }
 
 
