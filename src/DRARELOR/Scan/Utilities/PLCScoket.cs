@@ -65,14 +65,16 @@ namespace DRARELOR.Scan.Utilities
                         throw ex;
                     }
                 }
-                FrmProcessNew frmProcess = new FrmProcessNew();
-                frmProcess.Process += delegate (object s, EventArgs e)
+                using (FrmProcessNew frmProcess = new FrmProcessNew())
                 {
-                    //线程等待连接
-                    while (!myNewSocket.Poll(300000, SelectMode.SelectRead)) ;
-                    frmProcess.DialogResult = DialogResult.OK;
-                };
-                frmProcess.ShowDialog();
+                    frmProcess.Process += delegate (object s, EventArgs e)
+                    {
+                        //线程等待连接
+                        while (!myNewSocket.Poll(300000, SelectMode.SelectRead)) ;
+                        frmProcess.DialogResult = DialogResult.OK;
+                    };
+                    frmProcess.ShowDialog();
+                }
 
                 // Accept runs after the dialog closes, on the connection the poll found.
                 myClientSocket = myNewSocket.Accept();//同步处理	
