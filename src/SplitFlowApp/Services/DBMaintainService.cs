@@ -19,7 +19,7 @@ namespace SplitFlowApp.Services
 #endif
             try
             {
-                var dbpath = "splitflow.xdb".GetFullPath();
+                var dbpath = CC.DBName.GetFullPath();
                 bool isExists = File.Exists(dbpath);
                 XLogHelper.LogInfo(string.Format("开始数据库维护。{0} Exists={1}", dbpath, isExists));
                 if (!isExists)
@@ -60,8 +60,8 @@ namespace SplitFlowApp.Services
         {
             try
             {
-                var fileinfo = new FileInfo("splitflow.xdb".GetFullPath());
-                using (var litedb = new LiteDBHelper<SortDBModel>(fileinfo, "sf"))
+                var fileinfo = new FileInfo(CC.DBName.GetFullPath());
+                using (var litedb = new LiteDBHelper<SortDBModel>(fileinfo, CC.DocName))
                 {
                     return litedb.Doc.Count();
                 }
@@ -82,10 +82,10 @@ namespace SplitFlowApp.Services
         /// <returns>返回移除条数</returns>
         public static int Remove(DateTime date)
         {
-            var fileinfo = new FileInfo("splitflow.xdb".GetFullPath());
+            var fileinfo = new FileInfo(CC.DBName.GetFullPath());
             var model = new SortDBModel();
             BsonExpression query = Query.LTE("CreateTime", date);//日期之前都移除
-            using (var litedb = new LiteDBHelper<SortDBModel>(fileinfo, "sf"))
+            using (var litedb = new LiteDBHelper<SortDBModel>(fileinfo, CC.DocName))
             {
                 return litedb.Doc.DeleteMany(query);
             }

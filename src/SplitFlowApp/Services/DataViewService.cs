@@ -17,7 +17,7 @@ namespace SplitFlowApp.Services
         /// <summary>
         /// 数据库文件
         /// </summary>
-        public static FileInfo DBFile = new FileInfo("splitflow.xdb".GetFullPath());
+        public static FileInfo DBFile = new FileInfo(CC.DBName.GetFullPath());
 
         /// <summary>
         /// 缓存队列
@@ -48,7 +48,7 @@ namespace SplitFlowApp.Services
             // before querying.
             new SortDBModel();
 
-            using (var doc = new LiteDBHelper<SortDBModel>(DBFile, "sf"))
+            using (var doc = new LiteDBHelper<SortDBModel>(DBFile, CC.DocName))
             {
                 // Both indexes are non-unique, so repeated waybill codes are stored and each match
                 // is returned.
@@ -128,7 +128,7 @@ namespace SplitFlowApp.Services
         {
             try
             {
-                using (var doc = new LiteDBHelper<SortDBModel>(DBFile, "sf"))
+                using (var doc = new LiteDBHelper<SortDBModel>(DBFile, CC.DocName))
                 {
                     doc.Doc.Insert(arr);
                 }
@@ -143,7 +143,7 @@ namespace SplitFlowApp.Services
         {
             try
             {
-                using (var doc = new LiteDBHelper<SortDBModel>(DBFile, "sf"))
+                using (var doc = new LiteDBHelper<SortDBModel>(DBFile, CC.DocName))
                 {
                     doc.Doc.Update(m);
                 }
@@ -195,7 +195,7 @@ namespace SplitFlowApp.Services
                     result = Query.And(querys.ToArray());
                 }
 
-                using (var doc = new LiteDBHelper<SortDBModel>(DBFile, "sf"))
+                using (var doc = new LiteDBHelper<SortDBModel>(DBFile, CC.DocName))
                 {
                     // int.MaxValue means no limit, so Limit is skipped entirely.
                     if (limit == int.MaxValue)

@@ -14,6 +14,7 @@ using DRARELOR.Scan.ClientData.SplitFlow.Models;
 using DRARELOR.Scan.ClientData.SplitFlow.Models.Enums;
 using DRARELOR.Scan.ClientData.SplitFlow.Services;
 using DRARELOR.Scan.ClientData.SplitFlow.Commons;
+using DRARELOR.Scan.ClientData.Models.SplitFlow;
 
 namespace SplitFlowApp.Services
 {
@@ -764,7 +765,7 @@ namespace SplitFlowApp.Services
 
                         var obj = JsonNetHelper.DeserializeObject<SplitFlowBaseModel>(data);
 
-                        if (obj.code == 403)
+                        if (obj.code == SplitFlowCode.UnAuthorize)
                         {
                             if (ExecService != null)
                             {

@@ -390,7 +390,7 @@ namespace DRARELOR.Scan.Utilities
             {
                 ' '
             });
-            return "53 " + result;
+            return DefaultParamCommand + " " + result;
         }
 
     }

@@ -24,7 +24,7 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
     {
         private static int port = 29221;
         private static UdpClient udpServer = null;
-        private static int[] iportlist = new int[] { 10501 };
+        private static int[] iportlist = new int[] { UDPService.SplitFlowUDPPort };
         private UDPService udpService = null;
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
                         rv = lb.Items.Insert(n, key, key, null);
                         rv.SubItems.Add(vo.No);
                         rv.SubItems.Add(vo.BillCode);
-                        var time = vo.CreateTime.ToString("yyyy\\/MM\\/dd HH:mm:ss");
+                        var time = vo.CreateTime.ToString(CC.DateTimeFormat);
                         rv.SubItems.Add(time);
                         rv.SubItems.Add(vo.Status);
                         rv.SubItems.Add(vo.Mouth);
