@@ -77,13 +77,11 @@ namespace System
 
             if (!string.IsNullOrEmpty(logleveldir))
             {
-                Type type = typeof(LogLevelEnum);
-
                 LogLevelEnum level;
 
                 // TryParse also accepts numeric text such as "9", so IsDefined rejects values
                 // outside the enum. Text that fails either check leaves the level at Info.
-                if (Enum.TryParse(logleveldir, out level) && Enum.IsDefined(type, level))
+                if (Enum.TryParse(logleveldir, out level) && Enum.IsDefined(typeof(LogLevelEnum), level))
                 {
                     loglevel = level;
                 }
@@ -245,18 +243,18 @@ namespace System
         /// </summary>
         /// <param name="d"></param>
         /// <returns></returns>
-        private static string LogFilePath(object d)
+        private static string LogFilePath(string d)
         {
             string filepath = AppDomain.CurrentDomain.BaseDirectory;
 
-            if (string.IsNullOrEmpty((string)d))
+            if (string.IsNullOrEmpty(d))
             {
                 return filepath;
             }
 
             // "~/logs/app/" becomes "logs\app". If the last segment contains a dot, no separator
             // is added and the date is appended straight onto that segment.
-            string dir = ((string)d).Replace("~", "").Replace("/", "\\").TrimStart('\\').TrimEnd('\\');
+            string dir = d.Replace("~", "").Replace("/", "\\").TrimStart('\\').TrimEnd('\\');
 
             int index = dir.LastIndexOf('\\') + 1;
 
@@ -287,11 +285,11 @@ namespace System
         /// 写文件 
         /// </summary>
         /// <param name="d"></param>
-        private static void WriteFilePath(object d)
+        private static void WriteFilePath(string d)
         {
             // Opened in append mode with UTF-8, so repeated drains on one day add to the same
             // file.
-            using (StreamWriter writer = new StreamWriter((string)d, true, Encoding.UTF8))
+            using (StreamWriter writer = new StreamWriter(d, true, Encoding.UTF8))
             {
                 // Writes until the queue is empty; a failed dequeue also ends the drain.
                 while (queue.Any())

@@ -9,8 +9,6 @@ namespace SplitFlowApp.Commons
     {
         #region 自动调整LV列宽
 
-        #region 自动调整LV列宽
-
         /// <summary>
         /// 对指定的LV控件进行列宽自适应调整
         /// </summary>
@@ -46,9 +44,6 @@ namespace SplitFlowApp.Commons
                 col.Width = (int)colWidth;
             }
         }
-
-        #endregion
-
 
         #endregion
 

@@ -30,9 +30,9 @@ namespace SplitFlowApp.Services
                 XLogHelper.LogInfo(string.Format("数据库cou={0}", cou));
                 if (cou == 0)
                 {
-                    XLogHelper.LogInfo(string.Format("数据为空，准备移除数据库"));
+                    XLogHelper.LogInfo("数据为空，准备移除数据库");
                     File.Delete(dbpath);
-                    XLogHelper.LogInfo(string.Format("数据库移除成功"));
+                    XLogHelper.LogInfo("数据库移除成功");
                     return;
                 }
                 //移除超出天数的数据
@@ -48,7 +48,7 @@ namespace SplitFlowApp.Services
             }
             finally
             {
-                XLogHelper.LogInfo(string.Format("数据库维护完成"));
+                XLogHelper.LogInfo("数据库维护完成");
             }
         }
 
@@ -83,7 +83,6 @@ namespace SplitFlowApp.Services
         public static int Remove(DateTime date)
         {
             var fileinfo = new FileInfo(CC.DBName.GetFullPath());
-            var model = new SortDBModel();
             BsonExpression query = Query.LTE("CreateTime", date);//日期之前都移除
             using (var litedb = new LiteDBHelper<SortDBModel>(fileinfo, CC.DocName))
             {

@@ -44,10 +44,6 @@ namespace SplitFlowApp.Services
         /// </summary>
         public static void CreateIndex()
         {
-            // The model is constructed before the database is opened; the same step is repeated
-            // before querying.
-            new SortDBModel();
-
             using (var doc = new LiteDBHelper<SortDBModel>(DBFile, CC.DocName))
             {
                 // Both indexes are non-unique, so repeated waybill codes are stored and each match
@@ -162,21 +158,17 @@ namespace SplitFlowApp.Services
         {
             try
             {
-                new SortDBModel();
-
                 var querys = new List<BsonExpression>();
 
                 if (!billCode.IsNullOrEmpty())
                 {
-                    BsonExpression temp = Query.EQ("BillCode", billCode);
-                    querys.Add(temp);
+                    querys.Add(Query.EQ("BillCode", billCode));
                 }
 
                 //时间筛选
                 if (start.Year > 2001)
                 {
-                    BsonExpression temp = Query.Between("CreateTime", start, end);
-                    querys.Add(temp);
+                    querys.Add(Query.Between("CreateTime", start, end));
                 }
 
                 // With neither a waybill code nor a time filter, an empty list is returned instead

@@ -17,8 +17,7 @@ namespace SplitFlowApp.Services
         {
             // Forwards the request unchanged with ProtocolEnum.None and returns the sorting
             // service's result as is, with no handling of its failures here.
-            var val = AutoSortingService.RunSorting(para, ProtocolEnum.None);
-            return val;
+            return AutoSortingService.RunSorting(para, ProtocolEnum.None);
         }
     }
 }

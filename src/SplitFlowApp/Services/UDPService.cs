@@ -251,10 +251,10 @@ namespace SplitFlowApp.Services
                     throw new Exception("协议的单号、扫描人或分拣线不能为空");
                 }
 
-                packageInfo.BillCode = (Bill);
+                packageInfo.BillCode = Bill;
                 packageInfo.WeightKG = WeightKG;
-                packageInfo.UserCode = (UserCode);
-                packageInfo.SortLine = (SortingLine);
+                packageInfo.UserCode = UserCode;
+                packageInfo.SortLine = SortingLine;
                 packageInfo.SortEnum = SortEnum.Ready;
                 packageInfo.Mouth = "";
                 packageInfo.CreateTime = DateTime.Now;
@@ -521,10 +521,10 @@ namespace SplitFlowApp.Services
 
                 MouthSourceEnum mouthSource = MouthSourceEnum.FenJianXian;
 
-                var Protocol = (DRARELOR.Scan.ClientData.SplitFlow.Models.Enums.ProtocolEnum)cfgModel.Protocol.ToInt();
-                if (!Enum.IsDefined(typeof(DRARELOR.Scan.ClientData.SplitFlow.Models.Enums.ProtocolEnum), Protocol))
+                var Protocol = (ProtocolEnum)cfgModel.Protocol.ToInt();
+                if (!Enum.IsDefined(typeof(ProtocolEnum), Protocol))
                 {
-                    Protocol = DRARELOR.Scan.ClientData.SplitFlow.Models.Enums.ProtocolEnum.PLC;
+                    Protocol = ProtocolEnum.PLC;
                 }
 
                 var result = SayResult(paramModel, mouthSource, Protocol, cfgModel.Schema, obj2.data.Layer);
@@ -574,7 +574,7 @@ namespace SplitFlowApp.Services
         /// <param name="Layer">格口由一分四指定时，不介入运单信息逻辑判断，直接说格口</param>
         /// <returns></returns>
         private SplitFlowResultModel SayResult(SplitFlowParamModel obj,
-            MouthSourceEnum mouthSource, DRARELOR.Scan.ClientData.SplitFlow.Models.Enums.ProtocolEnum protocol, string SortLine, string Layer)
+            MouthSourceEnum mouthSource, ProtocolEnum protocol, string SortLine, string Layer)
         {
             var result = new SplitFlowResultModel(obj);
             result.Status = true;
@@ -896,11 +896,8 @@ namespace SplitFlowApp.Services
 
                     data.DeviceCode = GetApplicationCode();
 
-                    var cfgModel = SplitFlowCfgModel.Current;
-
                     //格口来源
-                    var MouthSource = "FenJianXian";
-                    data.MouthSource = MouthSource;
+                    data.MouthSource = "FenJianXian";
 
                     XLogHelper.LogInfo("认证信息发送...");
 

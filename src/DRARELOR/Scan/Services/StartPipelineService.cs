@@ -43,8 +43,7 @@ namespace DRARELOR.Scan.Services
         public static ApiResponseModel<string> StartPipeline(string pipeline)
         {
 
-            var action1 = "/branchweb/sortservice";
-            string action = action1;
+            var action = "/branchweb/sortservice";
             string resJson = "";//响应结果Res
             var res = new ApiResponseModel<string>();
             try
@@ -79,7 +78,7 @@ namespace DRARELOR.Scan.Services
                 }
 
                 var resultModel = resJson.DeserializeObject<ResultsPipelineStatusResponse>();
-                if (resultModel == null || !resultModel.status.EqualIgnoreCase(new string[] { "true" }))//兼容大小写
+                if (resultModel == null || !resultModel.status.EqualIgnoreCase("true"))//兼容大小写
                 {
                     throw new Exception($"开启流水线接口响应失败 {resultModel?.message}");
                 }

@@ -68,7 +68,7 @@ namespace DRARELOR.Scan.Services
                 }
 
                 var resultModel = resJson.DeserializeObject<ResultSortingMouthResponse>();
-                if (resultModel == null || !resultModel.status.EqualIgnoreCase(new string[] { "true" }))//兼容大小写
+                if (resultModel == null || !resultModel.status.EqualIgnoreCase("true"))//兼容大小写
                 {
                     throw new Exception($"获取分拣方案接口响应失败 {resultModel?.message}");
                 }
@@ -126,15 +126,12 @@ namespace DRARELOR.Scan.Services
         /// <returns></returns>
         private static string GetSign()
         {
-            string privateKey = PrivateKey;
-
             using (var p = new RSACryptoServiceProvider())
             {
-                p.FromXmlString(privateKey);
+                p.FromXmlString(PrivateKey);
                 var content = $"{System.DateTime.Now.Millisecond}";
                 var signature = p.Encrypt(content.GetBytes(), false);
-                var signStr = Convert.ToBase64String(signature);
-                return signStr;
+                return Convert.ToBase64String(signature);
             }
         }
 

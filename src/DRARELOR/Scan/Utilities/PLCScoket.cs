@@ -210,26 +210,17 @@ namespace DRARELOR.Scan.Utilities
         {
             try
             {
-                string Delay1 = string.Empty,
-                    RunTime1 = string.Empty,
-                    Speed1 = string.Empty,
-                    Delay2 = string.Empty,
-                    RunTime2 = string.Empty,
-                    Speed2 = string.Empty,
-                    Delay3 = string.Empty,
-                    RunTime3 = string.Empty,
-                    Speed3 = string.Empty;
-                Delay1 = TimeHaxToString(cfg.Delay1);
-                RunTime1 = TimeHaxToString(cfg.RunTime1);
-                Speed1 = SpeedHaxToString(cfg.Speed1);
+                string Delay1 = TimeHaxToString(cfg.Delay1);
+                string RunTime1 = TimeHaxToString(cfg.RunTime1);
+                string Speed1 = SpeedHaxToString(cfg.Speed1);
 
-                Delay2 = TimeHaxToString(cfg.Delay2);
-                RunTime2 = TimeHaxToString(cfg.RunTime2);
-                Speed2 = SpeedHaxToString(cfg.Speed2);
+                string Delay2 = TimeHaxToString(cfg.Delay2);
+                string RunTime2 = TimeHaxToString(cfg.RunTime2);
+                string Speed2 = SpeedHaxToString(cfg.Speed2);
 
-                Delay3 = TimeHaxToString(cfg.Delay3);
-                RunTime3 = TimeHaxToString(cfg.RunTime3);
-                Speed3 = SpeedHaxToString(cfg.Speed3);
+                string Delay3 = TimeHaxToString(cfg.Delay3);
+                string RunTime3 = TimeHaxToString(cfg.RunTime3);
+                string Speed3 = SpeedHaxToString(cfg.Speed3);
 
 
                 // Frame layout: 53, then three groups of delay, run time and speed, one byte each
@@ -248,17 +239,17 @@ namespace DRARELOR.Scan.Utilities
         /// </summary>
         /// <param name="DelayTimeString"></param>
         /// <returns></returns>
-        private static string TimeHaxToString(object DelayTimeString)
+        private static string TimeHaxToString(string DelayTimeString)
         {
-            if (string.IsNullOrWhiteSpace((string)DelayTimeString))
+            if (string.IsNullOrWhiteSpace(DelayTimeString))
             {
                 return "00";
             }
             // Times are sent in 10 ms units and the division truncates. For example, "250" becomes
             // 25, which is "19". Values of 2560 or more give three hex digits, which lengthens the
             // frame. Non-numeric text throws; DefaultParameters logs it and passes it on.
-            var iTime = Convert.ToInt32((string)DelayTimeString) / 10;
-            string cDHex =Convert.ToInt32(iTime).ToString("X");
+            var iTime = Convert.ToInt32(DelayTimeString) / 10;
+            string cDHex = iTime.ToString("X");
             // Pads to two digits so each value stays one whole byte in the hex string.
             if (cDHex.Length == 1)
             {
@@ -272,22 +263,21 @@ namespace DRARELOR.Scan.Utilities
         /// </summary>
         /// <param name="SpeedString"></param>
         /// <returns></returns>
-        private static string SpeedHaxToString(object SpeedString)
+        private static string SpeedHaxToString(string SpeedString)
         {
-            string _SpeedString = (string)SpeedString;
-            if (string.IsNullOrWhiteSpace(_SpeedString))
+            if (string.IsNullOrWhiteSpace(SpeedString))
             {
                 return "00";
             }
             // Speed is sent divided by 6 and truncated. For example, "600" becomes 100, which is
             // "64".
-            var dSpeed = Convert.ToInt32(_SpeedString) / 6;
-            _SpeedString = dSpeed.ToString("X");
-            if (_SpeedString.Length == 1)
+            var dSpeed = Convert.ToInt32(SpeedString) / 6;
+            SpeedString = dSpeed.ToString("X");
+            if (SpeedString.Length == 1)
             {
-                _SpeedString = "0"+ _SpeedString;
+                SpeedString = "0"+ SpeedString;
             }
-            return _SpeedString;
+            return SpeedString;
         }
         
         /// <summary>        
@@ -386,10 +376,7 @@ namespace DRARELOR.Scan.Utilities
             {
                 result = result + (Builder[k].RunSpeed / 6).ToString("x") + " ";
             }
-            result = result.TrimEnd(new char[]
-            {
-                ' '
-            });
+            result = result.TrimEnd(' ');
             return DefaultParamCommand + " " + result;
         }
 

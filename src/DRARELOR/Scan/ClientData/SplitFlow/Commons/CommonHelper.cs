@@ -61,8 +61,7 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Commons
                     return "";
                 }
                 Models.Enums.MouthSourceEnum mouthSourceEnum = (Models.Enums.MouthSourceEnum)num;
-                string text = mouthSourceEnum.ToString();
-                result = ((null != text) ? text : "");
+                result = mouthSourceEnum.ToString();
             }
             return result;
         }

@@ -339,11 +339,11 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
 
                 XLogHelper.LogInfo("btnTest_Click 格口：" + num);
                 string ret = PLCScoket.SendMouthNum(num);
-                if (StringHelper.EndsWithIgnoreCase(ret, new string[] { "timeout" }))
+                if (StringHelper.EndsWithIgnoreCase(ret, "timeout"))
                 {
                     MBOX.Show("设备无响应!", "提示信息", false);
                 }
-                else if (StringHelper.EqualIgnoreCase(ret, new string[] { "ok" }))
+                else if (StringHelper.EqualIgnoreCase(ret, "ok"))
                 {
                     MBOX.Show("发送成功！", "提示信息", false);
                 }
@@ -688,7 +688,7 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
             {
                 return;
             }
-            ComboboxModel selected = lbxItems.FirstOrDefault(@do => StringHelper.EqualIgnoreCase(@do.Code, new string[] { data.Schema }));
+            ComboboxModel selected = lbxItems.FirstOrDefault(@do => StringHelper.EqualIgnoreCase(@do.Code, data.Schema));
             comBXSortSchema.SelectedItem = selected;
         }
 

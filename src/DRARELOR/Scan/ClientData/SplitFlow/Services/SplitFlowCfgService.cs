@@ -37,14 +37,11 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Services
                 var localResultFile = ResultFileName.GetFullPath();
                 if (new FileInfo(localResultFile).Exists)
                 {
-                    var path = localResultFile;
-
-                    string jsonStr = File.ReadAllText(path);
+                    string jsonStr = File.ReadAllText(localResultFile);
                     // A missing or empty file returns null rather than a default config.
                     if (!String.IsNullOrEmpty(jsonStr))
                     {
-                        SplitFlowCfgModel result = XJson.DeserializeObject<SplitFlowCfgModel>(jsonStr);
-                        return result;
+                        return XJson.DeserializeObject<SplitFlowCfgModel>(jsonStr);
                     }
                 }
             }

@@ -126,7 +126,7 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Services
             string res = PLCScoket.Connection(cfg);
             // The connector reports success only as the string "ok", compared without case; any
             // other text is treated as the error message.
-            if (!res.EqualIgnoreCase(new string[1] { "ok" }))
+            if (!res.EqualIgnoreCase("ok"))
             {
                 throw new Exception("连接一分四时，出现异常：" + res);
             }
