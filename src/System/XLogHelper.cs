@@ -73,15 +73,15 @@ namespace System
                 logdir = logdirStr;
             }
 
-            string logleveldir = ConfigurationManager.AppSettings["loglevel"];
+            string loglevelStr = ConfigurationManager.AppSettings["loglevel"];
 
-            if (!string.IsNullOrEmpty(logleveldir))
+            if (!string.IsNullOrEmpty(loglevelStr))
             {
                 LogLevelEnum level;
 
                 // TryParse also accepts numeric text such as "9", so IsDefined rejects values
                 // outside the enum. Text that fails either check leaves the level at Info.
-                if (Enum.TryParse(logleveldir, out level) && Enum.IsDefined(typeof(LogLevelEnum), level))
+                if (Enum.TryParse(loglevelStr, out level) && Enum.IsDefined(typeof(LogLevelEnum), level))
                 {
                     loglevel = level;
                 }

@@ -147,10 +147,10 @@ namespace SplitFlowApp.Tests
         {
             p.EnsureAuthed();
 
-            p.Udp.SaveClouldCfg(new SplitFlowCfgModel { Schema = "S01L2", Protocol = "90" });
+            p.Udp.SaveCloudCfg(new SplitFlowCfgModel { Schema = "S01L2", Protocol = "90" });
             Assert.True(Parties.Next(p.Exec.SetCfgs).Item1);
 
-            p.Udp.GetClouldCfg();
+            p.Udp.GetCloudCfg();
             var cloud = JsonNetHelper.DeserializeObject<SplitFlowCfgModel>(Parties.Next(p.Exec.Cfgs).data);
             Assert.Equal("S01L2", cloud.Schema);
             Assert.Equal("90", cloud.Protocol);

@@ -75,7 +75,7 @@ namespace SplitFlowApp.Tests
                 new SpeedBuilder { DelayTime = 100, RunTime = 200, RunSpeed = 60 },
             };
 
-            Assert.Equal("53 19 a a 14 64 a", PLCScoket.BildSpeed(builders));
+            Assert.Equal("53 19 a a 14 64 a", PLCScoket.BuildSpeed(builders));
         }
 
         [Fact]

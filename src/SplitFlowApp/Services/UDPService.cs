@@ -162,12 +162,12 @@ namespace SplitFlowApp.Services
 
             AuthResult.SiteCode = SiteCode;
 
-            var startsWith = SplitFlowCfgModel.Current?.Schema;
-            AuthResult.SortLine = startsWith;
+            var schema = SplitFlowCfgModel.Current?.Schema;
+            AuthResult.SortLine = schema;
 
-            if (!string.IsNullOrEmpty(startsWith) && !startsWith.StartsWith(SiteCode))
+            if (!string.IsNullOrEmpty(schema) && !schema.StartsWith(SiteCode))
             {
-                var Msg = $"配置中的分拣线[{startsWith}]与当前网点[{SiteCode}]不一致！";
+                var Msg = $"配置中的分拣线[{schema}]与当前网点[{SiteCode}]不一致！";
                 XLogHelper.LogWarn(Msg);
                 AuthResult.Msg = Msg;
                 AuthResult.Auth = false;
@@ -370,7 +370,7 @@ namespace SplitFlowApp.Services
         /// <summary>
         /// 获取一分四配置信息
         /// </summary>
-        public void GetClouldCfg()
+        public void GetCloudCfg()
         {
             string Msg = null;
             while (true)
@@ -398,7 +398,7 @@ namespace SplitFlowApp.Services
         /// <summary>
         /// 保存一分四配置信息
         /// </summary>
-        public void SaveClouldCfg(SplitFlowCfgModel cfg)
+        public void SaveCloudCfg(SplitFlowCfgModel cfg)
         {
             string Msg = null;
             while (true)

@@ -20,20 +20,20 @@ namespace DRARELOR.Scan.Services
 
         private static string _secretKey = "PIPELINE_SECRET_KEY_PLACEHOLDER";
 
-        static HttpClientHelp _httpClinet = null;
+        static HttpClientHelp _httpClient = null;
 
         static StartPipelineService()
         {
             _baseURL = "https://pipeline-service.example/";
-            _httpClinet = new HttpClientHelp();
+            _httpClient = new HttpClientHelp();
 
             var cfg = SplitFlowCfgModel.Current;
             if (cfg != null && !string.IsNullOrEmpty(cfg.DomainOpenPipeline))
             {
                 _baseURL = cfg.DomainOpenPipeline;
             }
-            _httpClinet.HttpClient.BaseAddress = new Uri(_baseURL);
-            _httpClinet.HttpClient.Timeout = TimeSpan.FromMilliseconds(APPRunInfo.HttpTimeout);
+            _httpClient.HttpClient.BaseAddress = new Uri(_baseURL);
+            _httpClient.HttpClient.Timeout = TimeSpan.FromMilliseconds(APPRunInfo.HttpTimeout);
         }
         /// <summary>
         /// 开启流水线
@@ -55,11 +55,11 @@ namespace DRARELOR.Scan.Services
                 };
                 item.switchTime = Convert.ToInt64(ts.TotalMilliseconds).ToString();
                 string data = JsonNetHelper.SerializeObject(item);
-                var temp = SecretAlgorithm.Md5Encrypt(data + _secretKey);
-                var body = $"data_digest={temp}&msg_type=WCS_PIPELINE_STATUS&company_id=drarelor&data={data}";
-                XLogHelper.LogDebug($"{_httpClinet?.HttpClient?.BaseAddress} {action} {body}");
+                var sign = SecretAlgorithm.Md5Encrypt(data + _secretKey);
+                var body = $"data_digest={sign}&msg_type=WCS_PIPELINE_STATUS&company_id=drarelor&data={data}";
+                XLogHelper.LogDebug($"{_httpClient?.HttpClient?.BaseAddress} {action} {body}");
                 resJson = Task.Run(async () => await
-                HQAutomaticHttpClient.PostAsync(_httpClinet.HttpClient, action, body, "application/x-www-form-urlencoded")).Result;
+                HQAutomaticHttpClient.PostAsync(_httpClient.HttpClient, action, body, "application/x-www-form-urlencoded")).Result;
                 XLogHelper.LogDebug(resJson);
             }
             catch (Exception ex)

@@ -19,20 +19,20 @@ namespace DRARELOR.Scan.Services
     /// </summary>
     public static class VenusService
     {
-        private readonly static string PrivateKey = "<RSAKeyValue><Modulus>4qXqsggSykH/zsd6J5hMd/DOiyDKvYCE/SM5TiqfY/OcBbitbbzWtlmElYBst/oyiKMlB6hQ4NQN4/vZOsslarHDGkuZBS1yLIHuzTlUu3TRAvQIvomnPllGQk6IhdWcabkAdaAFBHFy/Iitpj8YNQpI4CPg7P/BbsVRc3sJT4k=</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
+        private readonly static string PublicKey = "<RSAKeyValue><Modulus>4qXqsggSykH/zsd6J5hMd/DOiyDKvYCE/SM5TiqfY/OcBbitbbzWtlmElYBst/oyiKMlB6hQ4NQN4/vZOsslarHDGkuZBS1yLIHuzTlUu3TRAvQIvomnPllGQk6IhdWcabkAdaAFBHFy/Iitpj8YNQpI4CPg7P/BbsVRc3sJT4k=</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
 
         static string _baseURL;
-        static HttpClientHelp _httpClinet = null;
+        static HttpClientHelp _httpClient = null;
 
         static VenusService()
         {
             _baseURL = "https://venus-service.example/";
-            _httpClinet = new HttpClientHelp();
+            _httpClient = new HttpClientHelp();
             var cfg = SplitFlowCfgModel.Current;
             if (cfg != null && !string.IsNullOrEmpty(cfg.DomainGetSchema))
                 _baseURL = cfg.DomainGetSchema;
-            _httpClinet.HttpClient.BaseAddress = new Uri(_baseURL);
-            _httpClinet.HttpClient.Timeout = TimeSpan.FromMilliseconds(APPRunInfo.HttpTimeout);
+            _httpClient.HttpClient.BaseAddress = new Uri(_baseURL);
+            _httpClient.HttpClient.Timeout = TimeSpan.FromMilliseconds(APPRunInfo.HttpTimeout);
         }
 
         /// <summary>
@@ -43,13 +43,13 @@ namespace DRARELOR.Scan.Services
         public static ApiResponseModel<List<MouthResult>> GetSortingSchema(string siteCode)
         {
             string action = $"/venus/getSortLineByCode?siteCode={siteCode}";
-            XLogHelper.LogDebug($"{_httpClinet?.HttpClient?.BaseAddress} {action}");
+            XLogHelper.LogDebug($"{_httpClient?.HttpClient?.BaseAddress} {action}");
             string resJson = "";//响应结果Res
             var res = new ApiResponseModel<List<MouthResult>>();
             try
             {
 
-                resJson = GetForCostAsync(action);
+                resJson = GetForCost(action);
                 XLogHelper.LogDebug(resJson);
             }
             catch (Exception ex)
@@ -89,13 +89,13 @@ namespace DRARELOR.Scan.Services
         }
 
 
-        private static string GetForCostAsync(string urlRes)
+        private static string GetForCost(string urlRes)
         {
             string sign = GetSign();
-            var client = _httpClinet.HttpClient;
-            var httpClient = client.DefaultRequestHeaders;
-            httpClient.Clear();
-            httpClient.Add("sign", sign);
+            var client = _httpClient.HttpClient;
+            var headers = client.DefaultRequestHeaders;
+            headers.Clear();
+            headers.Add("sign", sign);
             var response = Task.Run(async () => await
             HttpClientExt.GetForCostAsync(client, urlRes)).Result;
             response.EnsureSuccessStatusCode();
@@ -103,11 +103,11 @@ namespace DRARELOR.Scan.Services
                 response.Content.ReadAsStringAsync()).Result;
             return resJson;
         }
-        private static string PostForCostAsync(string urlRes, string content, string mediaType = "application/json")
+        private static string PostForCost(string urlRes, string content, string mediaType = "application/json")
         {
-            var client = _httpClinet.HttpClient;
-            var httpClient = client.DefaultRequestHeaders;
-            httpClient.Clear();
+            var client = _httpClient.HttpClient;
+            var headers = client.DefaultRequestHeaders;
+            headers.Clear();
             string sign = GetSign();
             var c = new StringContent(content);
             c.Headers.ContentType.MediaType = mediaType;
@@ -128,7 +128,7 @@ namespace DRARELOR.Scan.Services
         {
             using (var p = new RSACryptoServiceProvider())
             {
-                p.FromXmlString(PrivateKey);
+                p.FromXmlString(PublicKey);
                 var content = $"{System.DateTime.Now.Millisecond}";
                 var signature = p.Encrypt(content.GetBytes(), false);
                 return Convert.ToBase64String(signature);

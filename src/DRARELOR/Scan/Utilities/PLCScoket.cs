@@ -18,7 +18,7 @@ namespace DRARELOR.Scan.Utilities
     {
         private const string MouthNumCommand = "59";
         private const string DefaultParamCommand = "53";
-        private static Socket myNewSocket;
+        private static Socket myListenSocket;
         private static Socket myClientSocket;
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace DRARELOR.Scan.Utilities
             XLogHelper.LogInfo(string.Format("PLC-Connect:{0}:{1}", host, port));
             // A second call while both sockets exist returns at once, without re-sending the
             // default parameters.
-            if (myNewSocket != null && myClientSocket != null)
+            if (myListenSocket != null && myClientSocket != null)
                 return "PLC连接已建立!";
             try
             {
@@ -43,19 +43,19 @@ namespace DRARELOR.Scan.Utilities
                 {
                     return "host或port 不能为空！";
                 }
-                if (myNewSocket == null)
+                if (myListenSocket == null)
                 {
                     IPEndPoint point = new IPEndPoint(IPAddress.Parse(host), port);
                     //监听的ip地址和端口号 
                     try
                     {
                         //实例化socket  设置网络类型 InterNetwork ipv4类型    套接字类型   TCP协议 
-                        myNewSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                        myListenSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                         //绑定监听的ip地址和端口号 
-                        myNewSocket.Bind(point);
+                        myListenSocket.Bind(point);
                         // The controller connects in to this side, so the program listens rather
                         // than dialling out.
-                        myNewSocket.Listen(0);
+                        myListenSocket.Listen(0);
                         //开始监听客户连接请求
                     }
                     catch (Exception ex)
@@ -70,14 +70,14 @@ namespace DRARELOR.Scan.Utilities
                     frmProcess.Process += delegate (object s, EventArgs e)
                     {
                         //线程等待连接
-                        while (!myNewSocket.Poll(300000, SelectMode.SelectRead)) ;
+                        while (!myListenSocket.Poll(300000, SelectMode.SelectRead)) ;
                         frmProcess.DialogResult = DialogResult.OK;
                     };
                     frmProcess.ShowDialog();
                 }
 
                 // Accept runs after the dialog closes, on the connection the poll found.
-                myClientSocket = myNewSocket.Accept();//同步处理	
+                myClientSocket = myListenSocket.Accept();//同步处理	
                 XLogHelper.LogInfo(string.Format("ClientSocket:{0}", myClientSocket.RemoteEndPoint));
                 
                 // Replies are two bytes, so a 300 ms receive timeout keeps a silent controller
@@ -126,10 +126,10 @@ namespace DRARELOR.Scan.Utilities
                 // falls through to the null result.
                 if (myClientSocket.Send(sloganArr) > 0)
                 {
-                    byte[] tBueff = new byte[2];
-                    if (myClientSocket.Receive(tBueff) > 0)
+                    byte[] replyBuffer = new byte[2];
+                    if (myClientSocket.Receive(replyBuffer) > 0)
                     {
-                        return Read_PLCSta(tBueff);
+                        return Read_PLCSta(replyBuffer);
                     }
                 }
             }
@@ -145,12 +145,12 @@ namespace DRARELOR.Scan.Utilities
                     myClientSocket.Close();
                     myClientSocket.Dispose();
                     myClientSocket = null;
-                    if (!myNewSocket.Poll(3000000, SelectMode.SelectRead))
+                    if (!myListenSocket.Poll(3000000, SelectMode.SelectRead))
                     {
                         XLogHelper.LogInfo("等待PLC连接");
                         return "timeout";
                     }
-                    myClientSocket = myNewSocket.Accept();
+                    myClientSocket = myListenSocket.Accept();
                     XLogHelper.LogInfo(string.Format("ClientSocket_R:{0}", myClientSocket.RemoteEndPoint));
                     
                     myClientSocket.ReceiveTimeout = 300;
@@ -171,7 +171,7 @@ namespace DRARELOR.Scan.Utilities
         {
             // Close can be called repeatedly. Both fields are nulled, so Connection afterwards
             // builds a fresh listener.
-            if (myNewSocket == null && myClientSocket == null)
+            if (myListenSocket == null && myClientSocket == null)
             {
                 return true;
             }
@@ -179,11 +179,11 @@ namespace DRARELOR.Scan.Utilities
             bool isComplete = false;
             try
             {
-                if (myNewSocket != null)
+                if (myListenSocket != null)
                 {
-                    myNewSocket.Close();
-                    myNewSocket.Dispose();
-                    myNewSocket = null;
+                    myListenSocket.Close();
+                    myListenSocket.Dispose();
+                    myListenSocket = null;
                 }
                 if (myClientSocket != null)
                 {
@@ -210,17 +210,17 @@ namespace DRARELOR.Scan.Utilities
         {
             try
             {
-                string Delay1 = TimeHaxToString(cfg.Delay1);
-                string RunTime1 = TimeHaxToString(cfg.RunTime1);
-                string Speed1 = SpeedHaxToString(cfg.Speed1);
+                string Delay1 = TimeHexToString(cfg.Delay1);
+                string RunTime1 = TimeHexToString(cfg.RunTime1);
+                string Speed1 = SpeedHexToString(cfg.Speed1);
 
-                string Delay2 = TimeHaxToString(cfg.Delay2);
-                string RunTime2 = TimeHaxToString(cfg.RunTime2);
-                string Speed2 = SpeedHaxToString(cfg.Speed2);
+                string Delay2 = TimeHexToString(cfg.Delay2);
+                string RunTime2 = TimeHexToString(cfg.RunTime2);
+                string Speed2 = SpeedHexToString(cfg.Speed2);
 
-                string Delay3 = TimeHaxToString(cfg.Delay3);
-                string RunTime3 = TimeHaxToString(cfg.RunTime3);
-                string Speed3 = SpeedHaxToString(cfg.Speed3);
+                string Delay3 = TimeHexToString(cfg.Delay3);
+                string RunTime3 = TimeHexToString(cfg.RunTime3);
+                string Speed3 = SpeedHexToString(cfg.Speed3);
 
 
                 // Frame layout: 53, then three groups of delay, run time and speed, one byte each
@@ -239,7 +239,7 @@ namespace DRARELOR.Scan.Utilities
         /// </summary>
         /// <param name="DelayTimeString"></param>
         /// <returns></returns>
-        private static string TimeHaxToString(string DelayTimeString)
+        private static string TimeHexToString(string DelayTimeString)
         {
             if (string.IsNullOrWhiteSpace(DelayTimeString))
             {
@@ -263,7 +263,7 @@ namespace DRARELOR.Scan.Utilities
         /// </summary>
         /// <param name="SpeedString"></param>
         /// <returns></returns>
-        private static string SpeedHaxToString(string SpeedString)
+        private static string SpeedHexToString(string SpeedString)
         {
             if (string.IsNullOrWhiteSpace(SpeedString))
             {
@@ -289,17 +289,17 @@ namespace DRARELOR.Scan.Utilities
         {
             // The input must have even length with no separators. An odd length throws when the
             // last character is placed past the array. Example: "5319" becomes {0x53, 0x19}.
-            string[] hexArra = new string[hexStr.Length / 2];
+            string[] hexPairs = new string[hexStr.Length / 2];
             for (int i = 0; i < hexStr.Length; i++)
             {
-                hexArra[i / 2] += hexStr[i];
+                hexPairs[i / 2] += hexStr[i];
             }
-            byte[] b_a = new byte[hexArra.Length];
-            for (int i = 0; i < hexArra.Length; i++)
+            byte[] bytes = new byte[hexPairs.Length];
+            for (int i = 0; i < hexPairs.Length; i++)
             {
-                b_a[i] = Convert.ToByte(hexArra[i], 16);
+                bytes[i] = Convert.ToByte(hexPairs[i], 16);
             }
-            return b_a;
+            return bytes;
         }
 
         /// <summary>
@@ -357,7 +357,7 @@ namespace DRARELOR.Scan.Utilities
         /// </summary>
         /// <param name="Builder"></param>
         /// <returns></returns>
-        public static string BildSpeed(List<SpeedBuilder> Builder)
+        public static string BuildSpeed(List<SpeedBuilder> Builder)
         {
             string result = string.Empty;
             for (int i = 0; i < Builder.Count; i++)

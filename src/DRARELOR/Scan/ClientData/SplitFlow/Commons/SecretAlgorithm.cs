@@ -22,8 +22,8 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Commons
         {
             MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
             byte[] bytes = Encoding.Default.GetBytes(sourceStr);
-            byte[] text2 = mD5CryptoServiceProvider.ComputeHash(bytes);
-            return Encoding.Default.GetString(text2);
+            byte[] hash = mD5CryptoServiceProvider.ComputeHash(bytes);
+            return Encoding.Default.GetString(hash);
         }
 
         public static string ToMd5Only(string password, int bit = 32)

@@ -397,7 +397,7 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
             {
                 if (this.udpService != null)
                 {
-                    this.udpService.GetClouldCfg();
+                    this.udpService.GetCloudCfg();
                 }
                 else
                 {
@@ -449,7 +449,7 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
                     throw new Exception("UDP服务未准备好，请重启插件！");
                 }
                 //配置更变后，尝试推送配置到云端
-                this.udpService.SaveClouldCfg(cfg);
+                this.udpService.SaveCloudCfg(cfg);
             }
             catch (Exception ex)
             {
@@ -688,7 +688,7 @@ namespace DRARELOR.Scan.ClientData.SplitFlow.Frm
             {
                 return;
             }
-            ComboboxModel selected = lbxItems.FirstOrDefault(@do => StringHelper.EqualIgnoreCase(@do.Code, data.Schema));
+            ComboboxModel selected = lbxItems.FirstOrDefault(m => StringHelper.EqualIgnoreCase(m.Code, data.Schema));
             comBXSortSchema.SelectedItem = selected;
         }
 
